@@ -36,15 +36,12 @@ namespace KNmPPtECBD
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         /// <summary>
-        /// Pass-through with a single reconnect-and-retry on communication or timeout failure. A
-        /// second failure inside the retry escapes as a raw service exception, not as a
-        /// COMException.
+        /// Pass-through. On a communication or timeout failure the session is rebuilt but the
+        /// delta is not resent, since the server may have applied it before the failure.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object obj2;
             object obj3;
-            object obj4;
             try
             {
                 obj3 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -60,31 +57,19 @@ namespace KNmPPtECBD
             {
                 throw new COMException(exception.Message);
             }
-            catch (CommunicationException)
-            {
-                // The delta may already have been applied before the connection dropped, so the
-                // retry can apply it a second time.
-                this.InicializaServer();
-                obj2 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj2 == null)
-                {
-                    return DBNull.Value;
-                }
-                return obj2;
-            }
-            catch (TimeoutException)
+            catch (CommunicationException exception2)
             {
                 this.InicializaServer();
-                obj4 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj4 == null)
-                {
-                    return DBNull.Value;
-                }
-                return obj4;
+                throw new COMException(exception2.Message);
             }
-            catch (Exception exception2)
+            catch (TimeoutException exception3)
             {
-                throw new COMException(exception2.GetType().FullName + exception2.Message);
+                this.InicializaServer();
+                throw new COMException(exception3.GetType().FullName + this.Message);
+            }
+            catch (Exception exception4)
+            {
+                throw new COMException(exception4.GetType().FullName + exception4.Message);
             }
         }
 
@@ -500,19 +485,13 @@ namespace KNmPPtECBD
         }
 
         /// <summary>
-        /// A communication or timeout failure triggers one re-login and resend. The statement may
-        /// have run on the server already before the failure.
+        /// A communication or timeout failure triggers one re-login but no resend, since the
+        /// statement may have run on the server already before the failure.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
             object[] obj2;
             int num;
-            object[] obj3;
-            object[] obj4;
-            int num2;
-            object[] obj5;
-            object[] obj6;
-            int num3;
             try
             {
                 object[] data = (object[]) pDataIN;
@@ -524,27 +503,19 @@ namespace KNmPPtECBD
             {
                 throw new COMException(exception.Message);
             }
-            catch (CommunicationException)
+            catch (CommunicationException exception2)
             {
                 this.InicializaServer();
-                // The input is cast again because the first cast's variable lives only inside the
-                // try block.
-                obj3 = (object[]) pDataIN;
-                num2 = this.com.EjecutarSQL(obj3, out obj4, out pStError);
-                pDataOUT = obj4;
-                return num2;
+                throw new COMException(exception2.GetType().FullName + "  " + this.Message);
             }
-            catch (TimeoutException)
+            catch (TimeoutException exception3)
             {
                 this.InicializaServer();
-                obj5 = (object[]) pDataIN;
-                num3 = this.com.EjecutarSQL(obj5, out obj6, out pStError);
-                pDataOUT = obj6;
-                return num3;
+                throw new COMException(exception3.GetType().FullName + "  " + this.Message);
             }
-            catch (Exception exception2)
+            catch (Exception exception4)
             {
-                throw new COMException(exception2.GetType().FullName + "  " + exception2.Message);
+                throw new COMException(exception4.GetType().FullName + "  " + exception4.Message);
             }
         }
 
@@ -712,13 +683,17 @@ namespace KNmPPtECBD
         }
 
         /// <summary>
-        /// Replaces the channel without closing the previous one. Both arguments are stored for
-        /// reconnects.
+        /// Aborts the previous channel, which may have faulted, and replaces it. Both arguments
+        /// are stored for reconnects.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (this.com != null)
+            {
+                ((IClientChannel) this.com).Abort();
+            }
             this.com = new ServiceWrapper<ServiceReference.IKNmPPtECWCF>(valueA, valueB).Channel;
         }
 

@@ -150,6 +150,9 @@ namespace KNmPPtECBD.Tests
             parameters = "5";
             this.gateway.AS_Execute("Empleados", "update empleados", ref parameters, ref owner);
             Assert.Equal("Empleados:update empleados(5)", owner);
+            this.RestartHost();
+            Assert.Throws<COMException>(() => this.gateway.AS_ApplyUpdates("Empleados", new byte[] { 7 }, -1, out count, ref owner));
+            Assert.Equal("", this.gateway.AS_GetProviderNames());
         }
 
         [Fact]
@@ -165,6 +168,7 @@ namespace KNmPPtECBD.Tests
         {
             this.LoggedIn();
             this.RestartHost();
+            Assert.Throws<COMException>(() => this.gateway.EjecutarSQL(new object[] { "select 1" }, out this.dataOut, out this.error));
             Assert.Equal(0, this.gateway.EjecutarSQL(new object[] { "select 1" }, out this.dataOut, out this.error));
             this.RestartHost();
             int records;
