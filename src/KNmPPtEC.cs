@@ -27,8 +27,8 @@ namespace KNmPPtECBD
         /// <summary>
         /// Connection arguments kept for reconnecting. They are passed to ServiceWrapper unchanged.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_service;
         /// <summary>
         /// User-facing Spanish text appended after the exception type name when a timeout or
         /// communication failure is reported instead of retried.
@@ -673,7 +673,7 @@ namespace KNmPPtECBD
         {
             // A fresh channel is needed because the session-required contract ties server state to
             // the channel, and a dropped channel cannot be reused.
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_address, this.g_service);
             // A login result of 1 is treated as failure here and surfaces the server's error text.
             // Any other code lets the caller's retry go ahead.
             if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
@@ -686,15 +686,15 @@ namespace KNmPPtECBD
         /// Aborts the previous channel, which may have faulted, and replaces it. Both arguments
         /// are stored for reconnects.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string service)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_address = address;
+            this.g_service = service;
             if (this.com != null)
             {
                 ((IClientChannel) this.com).Abort();
             }
-            this.com = new ServiceWrapper<ServiceReference.IKNmPPtECWCF>(valueA, valueB).Channel;
+            this.com = new ServiceWrapper<ServiceReference.IKNmPPtECWCF>(address, service).Channel;
         }
 
         /// <summary>

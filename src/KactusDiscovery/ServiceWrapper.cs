@@ -3,13 +3,13 @@ namespace KactusDiscovery
     using System.ServiceModel;
 
     /// <summary>
-    /// Opens a channel to the service named valueB on the application server at valueA (host:port).
+    /// Opens a channel to the named service on the application server at address (host:port).
     /// </summary>
     public class ServiceWrapper<T>
     {
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string address, string service)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + address + "/" + service));
             this.Channel = factory.CreateChannel();
         }
 
