@@ -490,14 +490,14 @@ namespace KNmPPtECBD
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            object[] obj2;
-            int num;
+            object[] @out;
+            int retval;
             try
             {
                 object[] data = (object[]) pDataIN;
-                num = this.com.EjecutarSQL(data, out obj2, out pStError);
-                pDataOUT = obj2;
-                return num;
+                retval = this.com.EjecutarSQL(data, out @out, out pStError);
+                pDataOUT = @out;
+                return retval;
             }
             catch (FaultException exception)
             {
@@ -558,20 +558,14 @@ namespace KNmPPtECBD
         /// </summary>
         public int Progreso(object pDataIn, out object pDataOut, out string pStError)
         {
-            object[] obj2;
-            int num;
-            object[] obj3;
-            object[] obj4;
-            int num2;
-            object[] obj5;
-            object[] obj6;
-            int num3;
+            object[] @out;
+            int retval;
             try
             {
                 object[] data = (object[]) pDataIn;
-                num = this.com.Progreso(data, out obj2, out pStError);
-                pDataOut = obj2;
-                return num;
+                retval = this.com.Progreso(data, out @out, out pStError);
+                pDataOut = @out;
+                return retval;
             }
             catch (FaultException exception)
             {
@@ -580,18 +574,16 @@ namespace KNmPPtECBD
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                obj3 = (object[]) pDataIn;
-                num2 = this.com.Progreso(obj3, out obj4, out pStError);
-                pDataOut = obj4;
-                return num2;
+                retval = this.com.Progreso((object[]) pDataIn, out @out, out pStError);
+                pDataOut = @out;
+                return retval;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                obj5 = (object[]) pDataIn;
-                num3 = this.com.Progreso(obj5, out obj6, out pStError);
-                pDataOut = obj6;
-                return num3;
+                retval = this.com.Progreso((object[]) pDataIn, out @out, out pStError);
+                pDataOut = @out;
+                return retval;
             }
             catch (Exception exception2)
             {
