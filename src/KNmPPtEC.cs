@@ -554,7 +554,7 @@ namespace KNmPPtECBD
         }
 
         /// <summary>
-        /// Same single reconnect-and-retry pattern as EjecutarSQL.
+        /// A communication or timeout failure triggers one re-login and resend.
         /// </summary>
         public int Progreso(object pDataIn, out object pDataOut, out string pStError)
         {
